@@ -89,19 +89,21 @@ public class JobTests {
 		Assert.Empty(Shows(output));
 	}
 
-	// 5. Gallery
-	[Fact]
-	public void GalleryPagesPhotosAndGoesBackToTheMenu() {
-		var output = Play("click galeri", "wait 0.5", "show", "click forwardButton", "wait 0.2", "show", "click backToMenu", "wait 0.2", "show");
-		var shows = Shows(output);
-		Assert.StartsWith("1", shows[0]);
-		Assert.Contains("foto active (480, 320, 0) texture 3x2", shows[0]);
+	/// <summary>Opens the pages from the menu, pages forward once, and goes back to the menu.</summary>
+	static void PagesForwardAndBackToTheMenu(string menuButton, string level, string first, string second) {
+		var shows = Shows(Play("click " + menuButton, "wait 0.5", "show", "click forwardButton", "wait 0.2", "show", "click backToMenu", "wait 0.2", "show"));
+		Assert.StartsWith(level, shows[0]);
+		Assert.Contains("foto active (480, 320, 0) texture " + first, shows[0]);
 		Assert.Contains("backButton inactive", shows[0]);
-		Assert.Contains("foto active (480, 320, 0) texture 4x3", shows[1]);
+		Assert.Contains("foto active (480, 320, 0) texture " + second, shows[1]);
 		Assert.Contains("backButton active", shows[1]);
 		Assert.Contains("DrawTexture loadingiPhone 0 0 960 640\nLoadLevel 0", shows[1]);
 		Assert.StartsWith("0", shows[2]);
 	}
+
+	// 5. Gallery
+	[Fact]
+	public void GalleryPagesPhotosAndGoesBackToTheMenu() => PagesForwardAndBackToTheMenu("galeri", "1", "3x2", "4x3");
 
 	[Fact]
 	public void MissingPhotoShowsFailLoadAndBackPagesPastIt() {
@@ -120,14 +122,7 @@ public class JobTests {
 
 	// 6. Script pages
 	[Fact]
-	public void ScriptPagesPageAndGoBackToTheMenu() {
-		var output = Play("click film", "wait 0.5", "show", "click forwardButton", "wait 0.2", "show", "click backToMenu", "wait 0.2", "show");
-		var shows = Shows(output);
-		Assert.StartsWith("2", shows[0]);
-		Assert.Contains("foto active (480, 320, 0) texture 5x4", shows[0]);
-		Assert.Contains("foto active (480, 320, 0) texture 6x5", shows[1]);
-		Assert.StartsWith("0", shows[2]);
-	}
+	public void ScriptPagesPageAndGoBackToTheMenu() => PagesForwardAndBackToTheMenu("film", "2", "5x4", "6x5");
 
 	// 7. Music
 	[Fact]
