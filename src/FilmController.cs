@@ -36,6 +36,7 @@ public class FilmController : MonoBehaviour {
 		WWW w1 = new WWW("http://media.example/senkimsin/senaryo/"+currentFoto+".jpg");
 		yield return w1;
 		if (w1.error != null) {
+			Destroy(textCurrent);
 			textCurrent = failLoad;
 		} else {
 			w1.LoadImageIntoTexture(textCurrent);
@@ -50,6 +51,7 @@ public class FilmController : MonoBehaviour {
 		WWW w2 = new WWW("http://media.example/senkimsin/senaryo/"+load+".jpg");
 		yield return w2;
 		if (w2.error != null) {
+			Destroy(textNext);
 			textNext = failLoad;
 		} else {
 			w2.LoadImageIntoTexture(textNext);
@@ -73,12 +75,16 @@ public class FilmController : MonoBehaviour {
 		prevActive = true;
 			
 		textNext = new Texture2D(256,256,TextureFormat.RGB24,false);
+		var target = textNext;
 		// At the last page nothing is fetched and nextActive stays false.
 		if (currentFoto<maxCount) {
 			var load = currentFoto+1;
 			WWW w = new WWW("http://media.example/senkimsin/senaryo/"+load+".jpg");
 			yield return w;
+			// A step taken meanwhile has moved the slot on, so the late download must not land in it.
+			if (textNext != target) { w.Dispose(); yield break; }
 			if (w.error != null) {
+				Destroy(textNext);
 				textNext = failLoad;
 			} else {
 				w.LoadImageIntoTexture(textNext);
@@ -100,12 +106,16 @@ public class FilmController : MonoBehaviour {
 		nextActive = true;
 			
 		textPrev = new Texture2D(256,256,TextureFormat.RGB24,false);
+		var target = textPrev;
 		// At page 1 nothing is fetched and prevActive stays false.
 		if (currentFoto>1) {
 			var load = currentFoto-1;
 			WWW w = new WWW("http://media.example/senkimsin/senaryo/"+load+".jpg");
 			yield return w;
+			// A step taken meanwhile has moved the slot on, so the late download must not land in it.
+			if (textPrev != target) { w.Dispose(); yield break; }
 			if (w.error != null) {
+				Destroy(textPrev);
 				textPrev = failLoad;
 			} else {
 				w.LoadImageIntoTexture(textPrev);

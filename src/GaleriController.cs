@@ -31,6 +31,7 @@ public class GaleriController : MonoBehaviour {
 		WWW w1 = new WWW("http://media.example/senkimsin/fotolar/"+currentFoto+".jpg");
 		yield return w1;
 		if (w1.error != null) {
+			Destroy(textCurrent);
 			textCurrent = failLoad;
 		} else {
 			w1.LoadImageIntoTexture(textCurrent);
@@ -45,6 +46,7 @@ public class GaleriController : MonoBehaviour {
 		WWW w2 = new WWW("http://media.example/senkimsin/fotolar/"+load+".jpg");
 		yield return w2;
 		if (w2.error != null) {
+			Destroy(textNext);
 			textNext = failLoad;
 		} else {
 			w2.LoadImageIntoTexture(textNext);
@@ -67,12 +69,16 @@ public class GaleriController : MonoBehaviour {
 		prevActive = true;
 			
 		textNext = new Texture2D(256,256,TextureFormat.RGB24,false);
+		var target = textNext;
 		// At the last photo nothing is fetched and nextActive stays false.
 		if (currentFoto<maxCount) {
 			var load = currentFoto+1;
 			WWW w = new WWW("http://media.example/senkimsin/fotolar/"+load+".jpg");
 			yield return w;
+			// A step taken meanwhile has moved the slot on, so the late download must not land in it.
+			if (textNext != target) { w.Dispose(); yield break; }
 			if (w.error != null) {
+				Destroy(textNext);
 				textNext = failLoad;
 			} else {
 				w.LoadImageIntoTexture(textNext);
@@ -94,12 +100,16 @@ public class GaleriController : MonoBehaviour {
 		nextActive = true;
 			
 		textPrev = new Texture2D(256,256,TextureFormat.RGB24,false);
+		var target = textPrev;
 		// At photo 1 nothing is fetched and prevActive stays false.
 		if (currentFoto>1) {
 			var load = currentFoto-1;
 			WWW w = new WWW("http://media.example/senkimsin/fotolar/"+load+".jpg");
 			yield return w;
+			// A step taken meanwhile has moved the slot on, so the late download must not land in it.
+			if (textPrev != target) { w.Dispose(); yield break; }
 			if (w.error != null) {
+				Destroy(textPrev);
 				textPrev = failLoad;
 			} else {
 				w.LoadImageIntoTexture(textPrev);

@@ -89,21 +89,29 @@ public class JobTests {
 		Assert.Empty(Shows(output));
 	}
 
-	/// <summary>Opens the pages from the menu, pages forward once, and goes back to the menu.</summary>
-	static void PagesForwardAndBackToTheMenu(string menuButton, string level, string first, string second) {
-		var shows = Shows(Play("click " + menuButton, "wait 0.5", "show", "click forwardButton", "wait 0.2", "show", "click backToMenu", "wait 0.2", "show"));
+	/// <summary>Opens the pages from the menu, pages forward, taps back and forward while each step still fetches its
+	/// neighbour, and goes back to the menu. Page 3 is served as a copy of page 1.</summary>
+	static void PagesForwardAndBackToTheMenu(string menuButton, string folder, string level, string first, string second) {
+		var www = Directory.CreateTempSubdirectory().FullName;
+		var pages = Directory.CreateDirectory(www + "/media.example/senkimsin/" + folder).FullName;
+		foreach (var page in new[] { "1", "2" }) File.Copy($"{Root}/stubs/www/media.example/senkimsin/{folder}/{page}.jpg", $"{pages}/{page}.jpg");
+		File.Copy(pages + "/1.jpg", pages + "/3.jpg");
+		var shows = Shows(PlayServing(www, "click " + menuButton, "wait 0.5", "show", "click forwardButton", "wait 0.2", "show",
+			"click forwardButton", "click backButton", "click forwardButton", "show", "click backButton", "show", "click backToMenu", "wait 0.2", "show"));
 		Assert.StartsWith(level, shows[0]);
 		Assert.Contains("foto active (480, 320, 0) texture " + first, shows[0]);
 		Assert.Contains("backButton inactive", shows[0]);
 		Assert.Contains("foto active (480, 320, 0) texture " + second, shows[1]);
 		Assert.Contains("backButton active", shows[1]);
-		Assert.Contains("DrawTexture loadingiPhone 0 0 960 640\nLoadLevel 0", shows[1]);
-		Assert.StartsWith("0", shows[2]);
+		Assert.Contains("foto active (480, 320, 0) texture " + first, shows[2]);
+		Assert.Contains("foto active (480, 320, 0) texture " + second, shows[3]);
+		Assert.Contains("DrawTexture loadingiPhone 0 0 960 640\nLoadLevel 0", shows[3]);
+		Assert.StartsWith("0", shows[4]);
 	}
 
 	// 5. Gallery
 	[Fact]
-	public void GalleryPagesPhotosAndGoesBackToTheMenu() => PagesForwardAndBackToTheMenu("galeri", "1", "3x2", "4x3");
+	public void GalleryPagesPhotosAndGoesBackToTheMenu() => PagesForwardAndBackToTheMenu("galeri", "fotolar", "1", "3x2", "4x3");
 
 	[Fact]
 	public void MissingPhotoShowsFailLoadAndBackPagesPastIt() {
@@ -122,7 +130,7 @@ public class JobTests {
 
 	// 6. Script pages
 	[Fact]
-	public void ScriptPagesPageAndGoBackToTheMenu() => PagesForwardAndBackToTheMenu("film", "2", "5x4", "6x5");
+	public void ScriptPagesPageAndGoBackToTheMenu() => PagesForwardAndBackToTheMenu("film", "senaryo", "2", "5x4", "6x5");
 
 	// 7. Music
 	[Fact]
