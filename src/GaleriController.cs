@@ -124,7 +124,7 @@ public class GaleriController : MonoBehaviour {
 		if (loadMenu) {
 			// The image is 1.5 times screen height wide and centred: for height 640 it starts 480
 			// left of centre.
-			GUI.DrawTexture(new Rect(Screen.width/2-Screen.height*480f/640f, 0, Screen.height*1.5f, Screen.height), loadingiPhone);
+			GUI.DrawTexture(new Rect(Screen.width/2-Screen.height*0.75f, 0, Screen.height*1.5f, Screen.height), loadingiPhone);
 			Application.LoadLevel(0);
 		}
 	}
