@@ -44,7 +44,7 @@ public class JobTests {
 	/// <summary>What each show printed, in order.</summary>
 	static string[] Shows(string output) => output.Split("level ").Skip(1).ToArray();
 
-	// 1. Update check
+	// Update check
 	[Fact]
 	public void UpdateCheckOpensTheLinkItAnswers() {
 		var www = Directory.CreateTempSubdirectory().FullName;
@@ -65,7 +65,7 @@ public class JobTests {
 		Assert.Contains("OpenURL http://www.youtube.com/watch?v=T-DQhbXdZpw", output);
 	}
 
-	// 2. Menu to levels
+	// Menu to levels
 	[Fact]
 	public void PlayDrawsLoadingLoadsLevelThreeAndMutesTheMusic() {
 		var output = Play("click oyna", "wait 0.5", "show");
@@ -73,7 +73,7 @@ public class JobTests {
 		Assert.Contains("music active (0, 0, 0) volume 0.2", Shows(output).Single());
 	}
 
-	// 3. Menu links
+	// Menu links
 	[Fact]
 	public void MenuLinksOpenTheirAddresses() {
 		var output = Play("click fragman", "click facebook", "click twitter");
@@ -81,7 +81,7 @@ public class JobTests {
 			+ "OpenURL https://twitter.com/#!/examplefilmpage", output);
 	}
 
-	// 4. Escape
+	// Escape
 	[Fact]
 	public void EscapeInTheMenuQuits() {
 		var output = Play("key Escape", "show");
@@ -109,7 +109,7 @@ public class JobTests {
 		Assert.StartsWith("0", shows[4]);
 	}
 
-	// 5. Gallery
+	// Gallery
 	[Fact]
 	public void GalleryPagesPhotosAndGoesBackToTheMenu() => PagesForwardAndBackToTheMenu("galeri", "fotolar", "1", "3x2", "4x3");
 
@@ -128,18 +128,18 @@ public class JobTests {
 		Assert.Contains("forwardButton inactive", shows[0]);
 	}
 
-	// 6. Script pages
+	// Script pages
 	[Fact]
 	public void ScriptPagesPageAndGoBackToTheMenu() => PagesForwardAndBackToTheMenu("film", "senaryo", "2", "5x4", "6x5");
 
-	// 7. Music
+	// Music
 	[Fact]
 	public void OneMusicObjectLivesThroughLevelLoads() {
 		var shows = Shows(Play("show", "click galeri", "wait 0.5", "show", "click backToMenu", "wait 0.5", "show"));
 		Assert.All(shows, show => Assert.Single(Regex.Matches(show, "^music active \\(0, 0, 0\\) volume 0.9$", RegexOptions.Multiline)));
 	}
 
-	// 8. Play, pick
+	// Play, pick
 	[Fact]
 	public void PickedObjectShowsItsTextureAndIsGoneASecondLater() {
 		var shows = Shows(Play("click oyna", "wait 0.5", "click 2", "show", "wait 1.1", "show"));
@@ -148,7 +148,7 @@ public class JobTests {
 		Assert.Contains("\n3 active", shows[1]);
 	}
 
-	// 9. Play, strip
+	// Play, strip
 	[Fact]
 	public void StripMovesTowardLastPosThenBack() {
 		var x = Shows(Play("click oyna", "wait 0.2", "show", "wait 2.8", "show", "wait 3", "show"))
